@@ -46,7 +46,7 @@ namespace UnityEngine
 			Input.axes.Clear();
 			Input.down.Clear();
 			Time.time = 0;
-			Load(level);
+			Load(level, false);
 		}
 
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
@@ -78,7 +78,7 @@ namespace UnityEngine
 			foreach (GameObject g in doomed) g.Kill();
 			doomed.Clear();
 			Prune();
-			if (nextLevel != null) Load(nextLevel);
+			if (nextLevel != null) Load(nextLevel, true);
 			Time.time += Time.deltaTime;
 		}
 
@@ -92,7 +92,8 @@ namespace UnityEngine
 			}
 		}
 
-		static void Load(string level)
+		/// <summary>Every object not kept goes, the level is set up and wakes, then the scripts hear of the load unless it is the first.</summary>
+		static void Load(string level, bool announce)
 		{
 			nextLevel = null;
 			foreach (GameObject g in GameObject.all.ToArray())
@@ -103,7 +104,8 @@ namespace UnityEngine
 			loading = false;
 			Application.loadedLevelName = level;
 			WakeAll();
-			foreach (MonoBehaviour b in Running()) Send(b, "OnLevelWasLoaded", levelNames.IndexOf(level));
+			if (announce)
+				foreach (MonoBehaviour b in Running()) Send(b, "OnLevelWasLoaded", levelNames.IndexOf(level));
 		}
 
 		static void Prune()
