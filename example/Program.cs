@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -32,15 +33,16 @@ public static class Game
 	public static string Play(string line)
 	{
 		string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		List<string> held = new List<string>();
 		for (int i = 1; i < words.Length; i++)
 		{
 			string[] axis = words[i].Split('=');
-			if (axis.Length == 2) Host.SetAxis(axis[0].Replace('_', ' '), float.Parse(axis[1], CultureInfo.InvariantCulture));
-			else if (!Click(words[i])) Host.Press(words[i]);
+			if (axis.Length != 2) { if (!Click(words[i])) Host.Press(words[i]); continue; }
+			held.Add(axis[0].Replace('_', ' '));
+			Host.SetAxis(held[held.Count - 1], float.Parse(axis[1], CultureInfo.InvariantCulture));
 		}
 		Host.Run(int.Parse(words[0]));
-		for (int i = 1; i < words.Length; i++)
-			if (words[i].Contains("=")) Host.SetAxis(words[i].Split('=')[0].Replace('_', ' '), 0);
+		foreach (string axis in held) Host.SetAxis(axis, 0);
 		return Status();
 	}
 
