@@ -126,7 +126,7 @@ public class GameManager : UnitySingletonPersistent<GameManager>
 		if(invItems.Count < 5)
 		{
 			itemText.text = string.Empty;
-			invItems.Add(closestItem);
+			if(!invItems.Contains(closestItem)) invItems.Add(closestItem);
 			
 			// Kept items are hidden 15 units below the player instead of being destroyed, so they
 			// follow the player between scenes.

@@ -6,9 +6,8 @@ public class HideOnGameStart : MonoBehaviour {
 
 	void  Start (){
 		
-		// Hides this object's renderer and every descendant's at start; the hide flag is not
-		// consulted here.
-		HideChildren(transform);
+		// Hides this object's renderer and every descendant's at start, when the hide flag is set.
+		if(hide) HideChildren(transform);
 	}
 	
 	void HideChildren ( Transform parent   ){

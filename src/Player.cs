@@ -90,9 +90,9 @@ public class Player : MonoBehaviour {
 		
 		if(doorZone){
 			// The player must stay in a door zone over 0.3 seconds; leaving resets the timer. The
-			// level change keeps starting each frame while the timer stays past it.
+			// level change starts once, in the frame the timer passes it.
 			sceneChangeTimer += Time.deltaTime;
-			if(sceneChangeTimer > 0.3f)
+			if(sceneChangeTimer > 0.3f && sceneChangeTimer - Time.deltaTime <= 0.3f)
 				StartCoroutine(UnitySingletonPersistent<GameManager>.Instance.ChangeLevel(whereToTo));
 			
 		}

@@ -18,9 +18,9 @@ public class SceneTransition : MonoBehaviour
 	
 	void OnGUI ()
 	{
-		// Alpha is clamped to 0 to 1, so once a fade ends the texture stays fully clear or fully
-		// covering.
-		alpha += fadeDir * fadeSpeed * Time.deltaTime;
+		// Alpha moves once a frame, in the repaint pass, and is clamped to 0 to 1, so once a fade
+		// ends the texture stays fully clear or fully covering.
+		if(Event.current.type == EventType.Repaint) alpha += fadeDir * fadeSpeed * Time.deltaTime;
 		alpha = Mathf.Clamp01(alpha);
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 		GUI.depth = drawDepth;

@@ -29,8 +29,9 @@ public class UnitySingletonPersistent<T> : MonoBehaviour where T : Component
     {
         DontDestroyOnLoad(gameObject);
 
-        // The first instance to wake is kept; later duplicates destroy their whole GameObject.
-        if (_instance == null)
+        // The first instance to wake, or the one Instance has already found, is kept; later
+        // duplicates destroy their whole GameObject.
+        if (_instance == null || _instance == this)
         {
             _instance = this as T;
         }

@@ -63,6 +63,8 @@ public class JobTests : Play
 		Enter("1 Alpha1");
 		Assert.Equal(GameManager.GameState.interacting, Game.curState);
 		Assert.Equal(item.flavorText, ItemText);
+		Enter("1 Y");
+		Assert.Equal(new[] { item.transform }, Game.invItems);
 	}
 
 	[Fact]
@@ -140,6 +142,7 @@ public class JobTests : Play
 		Enter("40");
 		Assert.Equal("world01", Application.loadedLevelName);
 		Enter("30 Vertical=1");
+		Assert.Single(Host.routines);
 		Enter("50");
 		Assert.Equal("apartment", Application.loadedLevelName);
 		Assert.Equal(GameManager.GameState.indoors, Game.curState);

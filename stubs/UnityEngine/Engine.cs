@@ -73,7 +73,11 @@ namespace UnityEngine
 				if (!r.owner) routines.Remove(r);
 				else if (r.resumeAt <= Time.time) Step(r);
 			Each("LateUpdate");
-			Each("OnGUI");
+			foreach (EventType pass in new[] { EventType.Layout, EventType.Repaint })
+			{
+				Event.current = new Event { type = pass };
+				Each("OnGUI");
+			}
 			Input.down.Clear();
 			foreach (GameObject g in doomed) g.Kill();
 			doomed.Clear();
@@ -192,6 +196,15 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
+	}
+
+	public enum EventType { Layout, Repaint }
+
+	/// <summary>The GUI event that OnGUI handles now; each frame has a layout pass, then a repaint pass.</summary>
+	public class Event
+	{
+		public static Event current { get; internal set; }
+		public EventType type { get; internal set; }
 	}
 
 	/// <summary>Nothing is drawn.</summary>
