@@ -94,24 +94,24 @@ public class CameraManager : MonoBehaviour
 	
 	Vector3 CalcCameraPos (Vector3 offsetTargetPos, int camNum, Transform cam )
 	{
-		float yaw;
+		float pitch;
 		
 		// The stick's vertical axis wins once it is pushed past 0.05; below that the mouse drives
 		// the pitch.
 		if (Mathf.Abs(Input.GetAxis("LookV")) <= 0.05f)
 		{
-			yaw = Input.GetAxis("Mouse Y") * (rotateSpeed / 2) * -Time.deltaTime;
+			pitch = Input.GetAxis("Mouse Y") * (rotateSpeed / 2) * -Time.deltaTime;
 		}
 		else
 		{
-			yaw = Input.GetAxis("LookV") * (rotateSpeed / 1.5f) * -Time.deltaTime;
+			pitch = Input.GetAxis("LookV") * (rotateSpeed / 1.5f) * -Time.deltaTime;
 		}
 		
 		float targetRot = target.eulerAngles.y - (90 * camNum);
 		Quaternion rotation = Quaternion.Euler(0, targetRot, 0);
 		// relativePos is shared by all four cameras, so the pitch input is applied four times per
 		// frame.
-		relativePos.y -= yaw;
+		relativePos.y -= pitch;
 		relativePos.y = Mathf.Clamp(relativePos.y, -3.2f, minCamAngle);
 		cam.position = offsetTargetPos - (rotation * relativePos);
 		

@@ -60,10 +60,10 @@ public class CharacterSprites : MonoBehaviour
 		
 		// The first 8 characters of the current frame name are replaced by this sheet's name; if
 		// no frame matches, the animator's own sprite stays.
-		Sprite test = System.Array.Find<Sprite>(frames, item => 
+		Sprite matchingFrame = System.Array.Find<Sprite>(frames, item => 
 		                                        item.name == spriteSheetName + (frameName.Remove(0, 8)));
 		
-		if(test) spr.sprite = test;
+		if(matchingFrame) spr.sprite = matchingFrame;
 	}
 	
 	void CheckFlip ()

@@ -35,31 +35,31 @@ public class ItemInfo : MonoBehaviour
 			if( node.InnerText.Split( '\n' )[ 0 ] == sp.name ) 
             {
                 
-				foreach(System.Xml.XmlNode n2 in nodeList)
+				foreach(System.Xml.XmlNode childNode in nodeList)
 				{
 
-                    switch (n2.Name)
+                    switch (childNode.Name)
                     {
                         case "name":
-                            gameObject.name = n2.InnerText;
+                            gameObject.name = childNode.InnerText;
                             break;
 
                         case "flavorText":
-                            flavorText = n2.InnerText;
+                            flavorText = childNode.InnerText;
                             break;
 
                         case "edible":
                             // Parse throws on malformed XML values, which stops the rest of the
                             // setup for this item.
-                            edible = System.Boolean.Parse(n2.InnerText);
+                            edible = System.Boolean.Parse(childNode.InnerText);
                             break;
 
                         case "poison":
-                            poison = System.Int32.Parse(n2.InnerText);
+                            poison = System.Int32.Parse(childNode.InnerText);
                             break;
 
                         case "value":
-                            value = System.Int32.Parse(n2.InnerText);
+                            value = System.Int32.Parse(childNode.InnerText);
                             break;
 
                         default:
@@ -98,8 +98,8 @@ public class ItemInfo : MonoBehaviour
 			
 			foreach(Transform cam in UnitySingletonPersistent<GameManager>.Instance.cMan.cameras)
 			{
-				float temp = Vector3.Distance(cam.position, transform.position );
-				if(temp < closestCamDistance) closestCamDistance = temp;
+				float camDistance = Vector3.Distance(cam.position, transform.position );
+				if(camDistance < closestCamDistance) closestCamDistance = camDistance;
 			}
 			
 			if(closestCamDistance < 40.0f)

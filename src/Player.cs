@@ -68,7 +68,7 @@ public class Player : MonoBehaviour {
 		doorZone = false ;
 		
 		// Stays empty unless a homeZone trigger is touched, and only then is it used.
-		string whereToTo = string.Empty;
+		string whereToGo = string.Empty;
 		
 		foreach (var hit in hitColliders){
 				if(hit.tag == "vistaZone")
@@ -79,9 +79,9 @@ public class Player : MonoBehaviour {
 					// The door leads to the apartment from anywhere except indoors, where it leads
 					// back to world01.
 					if(UnitySingletonPersistent<GameManager>.Instance.curState != GameManager.GameState.indoors)
-						whereToTo = "apartment";
+						whereToGo = "apartment";
 					else
-						whereToTo = "world01";
+						whereToGo = "world01";
 					
 				}
 				if(hit.tag == "muckZone")
@@ -93,7 +93,7 @@ public class Player : MonoBehaviour {
 			// level change starts once, in the frame the timer passes it.
 			sceneChangeTimer += Time.deltaTime;
 			if(sceneChangeTimer > 0.3f && sceneChangeTimer - Time.deltaTime <= 0.3f)
-				StartCoroutine(UnitySingletonPersistent<GameManager>.Instance.ChangeLevel(whereToTo));
+				StartCoroutine(UnitySingletonPersistent<GameManager>.Instance.ChangeLevel(whereToGo));
 			
 		}
 		else sceneChangeTimer = 0;
