@@ -74,7 +74,6 @@ public class CameraManager : MonoBehaviour
 			}
 			
 			RaycastHit raycast;
-			raycast = new RaycastHit();
 			
 			// Pulls the camera in to the first blocking surface between target and camera so walls
 			// never hide the player; the second layer is tested after the first.

@@ -73,8 +73,8 @@ public class CharacterSprites : MonoBehaviour
 		if (facingLeft != wasFacingLeft)
 		{
 			wasFacingLeft = facingLeft;
-			childSprite.transform.localScale = new Vector3(-childSprite.transform.localScale.x, childSprite.transform.localScale.y
-			                                          , childSprite.transform.localScale.z);
+			childSprite.localScale = new Vector3(-childSprite.localScale.x, childSprite.localScale.y
+			                                          , childSprite.localScale.z);
 		}
 	}
 }

@@ -312,7 +312,7 @@ public class GameManager : UnitySingletonPersistent<GameManager>
 			incineratorCharges = 30;
 			// Pays 15 credits plus a random share of the burned trash; for example, 7 items burned
 			// gives between 15 and about 17.3 credits.
-			municipalCredits += 15 + ( Random.Range(0.0f, (float)trashBurnedToday) / (Random.Range(3.0f, 3.5f)) );
+			municipalCredits += 15 + ( Random.Range(0.0f, trashBurnedToday) / (Random.Range(3.0f, 3.5f)) );
 			trashBurnedToday = 0;
 			timeNum = 0;
 			weekDay++;
@@ -391,7 +391,6 @@ public class GameManager : UnitySingletonPersistent<GameManager>
 	{
 		Vector3 groundPos;
 		RaycastHit raycast;
-		raycast = new RaycastHit();
 
 		if ( Physics.Linecast (new Vector3(input.x, 18, input.y), new Vector3(input.x, -4, input.y), 
 		                       out raycast, 1 << LayerMask.NameToLayer("CameraBlock")) )

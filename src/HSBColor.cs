@@ -71,7 +71,7 @@ public struct HSBColor {
 
 		// Brings hue from degrees to 0 to 1.
 		ret.h *= 1f/360f;
-		ret.s = (dif / max) * 1f;
+		ret.s = dif / max;
 		ret.b = max;
 
 		return ret;

@@ -28,14 +28,13 @@ public class ItemInfo : MonoBehaviour
 
 		foreach(System.Xml.XmlNode node in UnitySingletonPersistent<GameManager>.Instance.itemManager.itemInfoList)
 		{
-			System.Xml.XmlNodeList nodeList = node.ChildNodes;
 			
 			// An entry matches when the first line of its text equals the sprite name, which
 			// requires that first child to come first in the XML.
 			if( node.InnerText.Split( '\n' )[ 0 ] == sp.name ) 
             {
                 
-				foreach(System.Xml.XmlNode childNode in nodeList)
+				foreach(System.Xml.XmlNode childNode in node.ChildNodes)
 				{
 
                     switch (childNode.Name)

@@ -34,16 +34,16 @@ public class Player : MonoBehaviour {
 			Move();
 	}
 	void SlopePosition(){
-		RaycastHit hit = new RaycastHit();
+		RaycastHit hit;
 
 		// Snaps the player onto ground found from one unit above to three below; CameraBlock is
 		// tried before SingleCamBlock.
 		if (Physics.Linecast(transform.position + new Vector3(0,1,0), transform.position-new Vector3(0,3,0), out hit, 1 << LayerMask.NameToLayer("CameraBlock"))) {
-			transform.position = hit.point+new Vector3(0,0,0);
+			transform.position = hit.point;
 			
 		}
 		else if (Physics.Linecast(transform.position + new Vector3(0,1,0), transform.position-new Vector3(0,3,0), out hit, 1 << LayerMask.NameToLayer("SingleCamBlock"))) {
-			transform.position = hit.point+new Vector3(0,0,0);
+			transform.position = hit.point;
 			
 		}
 		else

@@ -45,7 +45,7 @@ public class TrashManager : UnitySingletonPersistent<TrashManager> {
 		foreach(Sprite item in itemSprites){
 			// Templates stay inactive; only spawned copies are switched on.
 			newObject = new GameObject("item", new System.Type[] { typeof(SpriteRenderer) }); 
-			newObject.gameObject.SetActive(false);
+			newObject.SetActive(false);
 			newObject.transform.localScale = new Vector3(1.6f,1.6f,1.6f);
 			itemData = newObject.AddComponent<ItemInfo>();
 			itemBounds = newObject.AddComponent<SphereCollider>() ;
